@@ -116,7 +116,7 @@ public class ShopButton : MonoBehaviour
 			{
 				
 				// The item named by lockItemName must be unlocked before this button becomes
-				// interactable. The interactable check below overwrites this.
+				// interactable.
 				if (!GameProfile.instance.GetItemInfo(lockItemName).unlock)
 				{
                     if (!isUpgradable)
@@ -196,15 +196,11 @@ public class ShopButton : MonoBehaviour
                 });
 			}
 
-            // Upgradable items become non-interactable once upgradeCurrent reaches upgradeCount,
-            // whatever the lock check above set.
+            // Upgradable items also become non-interactable once upgradeCurrent reaches
+            // upgradeCount.
             if (isUpgradable && item.upgradeCurrent >= item.upgradeCount)
             {
                 button.interactable = false;
-            }
-            else
-            {
-                button.interactable = true;
             }
 		}
 		else

@@ -42,6 +42,10 @@ public class TrafficManager : MonoBehaviour
     }
     #endregion
 
+    void Start()
+    {
+        Init(oneDirection, randomSpeed, trafficScale);
+    }
 
     /// <summary>
     /// Must run before Update or Spawn, since the pool lists are created here.

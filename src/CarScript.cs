@@ -80,6 +80,7 @@ public class CarScript : MonoBehaviour
         tempVirtical = 1f;
 
         timerOff = true;
+        canScore = true;
         currentLine = _currentLine;
     }
     void Start()
@@ -317,7 +318,7 @@ public class CarScript : MonoBehaviour
                         {
                             MissionManager.instance.AddScore(100);
 
-                            // Each car gives the overtaking bonus only once.
+                            // Each car gives the overtaking bonus only once a spawn.
                             canScore = false;
                         }
                         isWoW = false;

@@ -18,8 +18,8 @@ public class BikeStatParam : MonoBehaviour
 
     void Start()
     {
-        // An id of -1 means no stat was assigned, so the slider is filled with random demo values;
-        // Init then indexes names with -1, which only works if id is set before Start.
+        // An id of -1 means no stat was assigned, so the slider is filled with random demo values
+        // and no name.
         if (id == -1)
         {
             int max = Random.Range(50, 100);
@@ -53,10 +53,10 @@ public class BikeStatParam : MonoBehaviour
     }
     public void Init(int _id, int _value, int _valueMax)
     {
-        // _id must be 0, 1 or 2 because it indexes names.
+        // _id 0, 1 or 2 indexes names; -1, no stat, leaves the name empty.
         id = _id;
 
-        textName.text = names[id];
+        textName.text = id == -1 ? string.Empty : names[id];
         textCount.text = string.Format("{0}/", _value);
         textCountMax.text = _valueMax.ToString();
 

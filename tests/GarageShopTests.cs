@@ -43,9 +43,11 @@ public class GarageShopTests : EngineTest
     {
         Profile().selectedBike = 1;
         BikeStatParam[] stats = { Stat(0), Stat(1), Stat(2) };
+        BikeStatParam unassigned = Stat(-1);
         Activate(stats);
-        Activate(Make<GarageScript>());
+        Activate(unassigned, Make<GarageScript>());
         Engine.Run(1);
+        Assert.Equal(("", "0/", "75"), (unassigned.textName.text, unassigned.textCount.text, unassigned.textCountMax.text));
 
         Assert.Equal(new[] { "POWER", "CONTROL", "BRACKING" }, Array.ConvertAll(stats, x => x.textName.text));
         Assert.Equal(new[] { "40/", "60/", "50/" }, Array.ConvertAll(stats, x => x.textCount.text));

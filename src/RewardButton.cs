@@ -60,7 +60,7 @@ public class RewardButton : MonoBehaviour
                     break;
                 case TypeReward.life:
 					// The life cooldown only runs while lives are below the maximum; at full life
-					// the bar shows full and the button stays blocked.
+					// the bar shows full and the button is blocked.
 					if (GameProfile.instance.life < GameProfile.instance.lifeMax)
 					{
 						timerMax = GameProfile.instance.rewardLifeTimeCooldown;
@@ -112,7 +112,7 @@ public class RewardButton : MonoBehaviour
                     timerMax = GameProfile.instance.rewardLifeTimeCooldown;
                     timerCur = timerMax;
                     Fill();
-					// At full life the fill is reset, but the countdown does not start until a
+					// At full life the fill is reset, and the countdown starts in Update once a
 					// life is lost.
 					if (GameProfile.instance.life < GameProfile.instance.lifeMax)
 					{
@@ -131,6 +131,11 @@ public class RewardButton : MonoBehaviour
     {
         if (timer)
         {
+            // A life lost while the life cooldown waits at full lives starts it.
+            if (!timerCooldown && currentTypeReward == TypeReward.life && GameProfile.instance.life < GameProfile.instance.lifeMax)
+            {
+                timerCooldown = true;
+            }
             if (timerCooldown)
             {
                 if (timerSaveCur < timerSaveMax)

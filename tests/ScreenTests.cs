@@ -204,6 +204,12 @@ public class ScreenTests : EngineTest
         Assert.False(RewardButton.canWatch);
         Assert.Equal(1, life.imgFill.fillAmount);
         Assert.True(life.imgFill.raycastTarget);
+        profile.rewardLifeTimeCooldown = 2;
+        life.Reset();
+        profile.life--;
+        Engine.Run(110);
+        Assert.True(RewardButton.canWatch);
+        Assert.False(life.imgFill.raycastTarget);
     }
 
     static void AssertPng(string _path, int _width, int _height)

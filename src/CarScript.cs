@@ -153,6 +153,7 @@ public class CarScript : MonoBehaviour
     public void Reset()
     {
         canMove = true;
+        speedZ = speedZStart;
         rbBody.isKinematic = false;
     }
 
@@ -161,7 +162,8 @@ public class CarScript : MonoBehaviour
         canMove = false;
         speedZ = 0;
         rbBody.isKinematic = true;
-        // The car freezes for 10 seconds, then Reset brings back physics and movement.
+        // The car freezes for 10 seconds, then Reset brings back physics, movement and its cruise
+        // speed.
         Invoke("Reset", 10);
     }
 

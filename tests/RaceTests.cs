@@ -125,6 +125,7 @@ public class RaceTests : EngineTest
         Engine.Run(10);
         Assert.True(car.canMove);
         Assert.False(car.GetComponent<Rigidbody>().isKinematic);
+        Assert.Equal(60, car.speedZ);
     }
 
     [Fact]

@@ -117,9 +117,12 @@ public class NTSound : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Removes whatever entry holds this name, so a registered object must keep its name while
-        // alive.
-        dictionary.Remove(gameObject.name);
+        // Removes the entry of this name only when it is this sound's, so a registered object must
+        // keep its name while alive.
+        if (dictionary.ContainsKey(gameObject.name) && dictionary[gameObject.name] == this)
+        {
+            dictionary.Remove(gameObject.name);
+        }
     }
 
     public static void PauseAllLoops()

@@ -136,6 +136,8 @@ public class ScreenTests : EngineTest
         NTSound shot = Sound("Horn");
         Assert.Same(shot, NTSound.GetSound("Horn"));
         Assert.Null(NTSound.GetSound("Siren"));
+        Object.Destroy(Sound("Horn").gameObject);
+        Assert.Same(shot, NTSound.GetSound("Horn"));
 
         loop.localVolume = 0.5f;
         NTSound.volume = 0.8f;

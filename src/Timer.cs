@@ -57,6 +57,8 @@ public class Timer : MonoBehaviour
 
     private void Go()
     {
+        // One countdown at a time: a repeated Init restarts it.
+        StopAllCoroutines();
         StartCoroutine(TimerCoroutine());
         //time stop
         if (Time.timeScale != 0)

@@ -433,6 +433,11 @@ namespace UnityEngine
             return c;
         }
 
+        public void StopAllCoroutines()
+        {
+            Engine.coroutines.RemoveAll(x => x.owner == this);
+        }
+
         /// <summary>Calls the method after _time seconds of scaled time.</summary>
         public void Invoke(string _method, float _time)
         {

@@ -293,6 +293,12 @@ public class ScreenTests : EngineTest
         Assert.Equal(1, off);
         Engine.Run(10);
         Assert.Equal(1, off);
+        timer.timerMax = 0.1f;
+        timer.Init();
+        Engine.Run(9);
+        Assert.Equal(1, off);
+        Engine.Run(2);
+        Assert.Equal(2, off);
     }
 
     static ToggleButton ToggleImage(ToggleButton.ToggleMode _mode)

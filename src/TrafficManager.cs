@@ -79,8 +79,8 @@ public class TrafficManager : MonoBehaviour
         {
             if (timeSpawnCur < timeSpawnMax)
             {
-                // Adds the fixed step once per rendered frame, so the wait is counted in frames.
-                timeSpawnCur += Time.fixedDeltaTime;
+                // Adds the frame's time, so the wait is counted in seconds.
+                timeSpawnCur += Time.deltaTime;
             }
             else
             {
@@ -204,7 +204,7 @@ public class TrafficManager : MonoBehaviour
     }
 
     private Quaternion quaTo = new Quaternion(0, 180, 0, 0);
-    private Quaternion quaBack = new Quaternion(0, 0, 0, 0);
+    private Quaternion quaBack = Quaternion.identity;
     Quaternion GetRotation(bool _direction)
     {
         if (oneDirection)

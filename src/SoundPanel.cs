@@ -252,25 +252,27 @@ public class SoundPanel : MonoBehaviour
     public void OnOpenSoundPanel()
     {
 
+        // Each slider goes before its toggle, so a toggle switched on here keeps the saved level
+        // instead of restoring 0.5 over it.
+        if (soundSlider)
+        {
+            soundSlider.value = NTSound.volume;
+        }
+
         if (soundToggle)
         {
             // Zero shows as off; any positive level shows as on.
             soundToggle.isOn = !(NTSound.volume == 0);
         }
 
-        if (soundSlider)
+        if (musicSlider)
         {
-            soundSlider.value = NTSound.volume;
+            musicSlider.value = NTMusic.volume;
         }
 
         if (musicToggle)
         {
             musicToggle.isOn = !(NTMusic.volume == 0);
-        }
-
-        if (musicSlider)
-        {
-            musicSlider.value = NTMusic.volume;
         }
     }
 }

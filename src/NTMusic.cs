@@ -59,8 +59,7 @@ public class NTMusic : MonoBehaviour
         get
         {
             // Defaults to 0.5 until a level is saved.
-            float vol = PlayerPrefs.GetFloat("music_volume", 0.5f);
-            return vol;
+            return PlayerPrefs.GetFloat("music_volume", 0.5f);
         }
         set
         {

@@ -53,8 +53,7 @@ public class NTSound : MonoBehaviour
         get
         {
             // Defaults to full volume until a level is saved.
-            float vol = PlayerPrefs.GetFloat("sound_volume", 1f);
-            return vol;
+            return PlayerPrefs.GetFloat("sound_volume", 1f);
         }
         set
         {

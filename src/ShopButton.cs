@@ -237,7 +237,7 @@ public class ShopButton : MonoBehaviour
             // the on sprite.
             for (int i = 0; i < buttonsOff.Length; i++)
             {
-                buttonsOff[i].SetImageToButton(buttonsOff[i] == this ? true : false);
+                buttonsOff[i].SetImageToButton(buttonsOff[i] == this);
             }
             SetImageToButton(true);
         }

@@ -101,7 +101,6 @@ public class TrafficManager : MonoBehaviour
         // The int upper bound is exclusive: 1 to 4 cars per wave, each on a lane 0..3. Lanes may
         // repeat, and the box check keeps them apart.
         countCar = Random.Range(1, 5);
-        int _counter = 0;
         for (int i = 0; i < countCar; i++)
         {
             currentLine = Random.Range(0, 4);
@@ -112,7 +111,6 @@ public class TrafficManager : MonoBehaviour
             {
                 if (CheckCount())
                 {
-                    _counter++;
                     // In two-way mode lanes 2 and 3 get the other rotation from lanes 0 and 1.
                     CarScript _car = GetCar(Random.Range(0, carPrefabs.Length), tempSpawnPos, GetRotation(currentLine>1));
                     _car.Init(Random.Range(randomSpeed.x-10, randomSpeed.y+10), currentLine);

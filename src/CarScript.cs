@@ -28,7 +28,7 @@ public class CarScript : MonoBehaviour
 
     private float gas = 30;
     private float brake = 30;
-    private float tempVirtical;
+    private float tempVertical;
 
     private float tempHorizontal;
     private float timerOffCur;
@@ -77,7 +77,7 @@ public class CarScript : MonoBehaviour
         speedZStart = _speed;
         this.name += string.Format(" ({0})", _speed);
 
-        tempVirtical = 1f;
+        tempVertical = 1f;
 
         timerOff = true;
         canScore = true;

@@ -31,7 +31,7 @@ public class ShopButton : MonoBehaviour
     Image image;
     Button button;
 
-    GameObject paretnCost;
+    GameObject parentCost;
 
     public string ItemName
     {
@@ -67,10 +67,10 @@ public class ShopButton : MonoBehaviour
             if (button == null)
                 button = GetComponent<Button>();
 
-            if (paretnCost == null)
+            if (parentCost == null)
             {
                 // itemCost must be assigned, because its parent is the cost panel toggled below.
-                paretnCost = itemCost.gameObject.transform.parent.gameObject;
+                parentCost = itemCost.gameObject.transform.parent.gameObject;
             }
 
 
@@ -93,7 +93,7 @@ public class ShopButton : MonoBehaviour
 
                 if (item.upgradeCurrent - 1 == item.upgradeCount)
                 {
-                    paretnCost.SetActive(!item.unlock);
+                    parentCost.SetActive(!item.unlock);
                 }
             }
             if (itemCount)
@@ -121,7 +121,7 @@ public class ShopButton : MonoBehaviour
 				{
                     if (!isUpgradable)
                     {
-                        paretnCost.SetActive(false);
+                        parentCost.SetActive(false);
                     }
 					button.interactable = false;
 				}
@@ -129,7 +129,7 @@ public class ShopButton : MonoBehaviour
 				{
                     if (!isUpgradable && !item.unlock)
                     {
-                        paretnCost.SetActive(true);
+                        parentCost.SetActive(true);
                     }
 					button.interactable = true;
 				}
@@ -157,7 +157,7 @@ public class ShopButton : MonoBehaviour
                 {
                     if (item.upgradeCurrent == item.upgradeCount || item.unlock)
                     {
-                        paretnCost.SetActive(false);
+                        parentCost.SetActive(false);
                     }
                        
                 }

@@ -24,7 +24,7 @@ public class TrafficManager : MonoBehaviour
     public Vector3[] linesV;
     public bool timerSpawn = false;
 
-    #region Get reference to the TrafficManger Instance
+    #region Get reference to the TrafficManager Instance
     private static TrafficManager _instance;
     /// <summary>
     /// Found lazily on first access; stays null while no TrafficManager exists in the scene.

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class BikeStatParam : MonoBehaviour
 {
-    public UnityEngine.UI.Slider slider;
+    public Slider slider;
     public Text textName;
     public Text textCount;
     public Text textCountMax;

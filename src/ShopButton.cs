@@ -18,7 +18,7 @@ public class ShopButton : MonoBehaviour
 	public Image itemLock;
 	public Text itemCount;
 
-	public UnityEngine.UI.Button.ButtonClickedEvent eventUnlock;
+	public Button.ButtonClickedEvent eventUnlock;
 	private UnityAction eventUnlockFull;
 
     [Space(20)]
